@@ -1,3 +1,4 @@
+using TorneVo;
 using System.Collections.Generic;
 
 /// <summary>

@@ -88,6 +88,18 @@ static class Str
         }
         return "read" + ByteToStr(str_bt, 2) + "\r";
     }
+    /// <summary>
+    /// The string's integer value; 0 when it is empty or not a number.
+    /// </summary>
+    public static int StrToInt(string s)
+    {
+        int res;
+        if (int.TryParse(s, out res))
+        {
+            return res;
+        }
+        return 0;
+    }
     public static int GetTime(ref byte[] dst)
     {
         string dt = System.DateTime.Now.ToString("HH:mm:ss.fff");
