@@ -79,7 +79,8 @@ namespace TorneVo
         /// <summary>
         /// Adds the bytes to rbuf1 (up to 4096; extra bytes are dropped). If no frame is open and
         /// no '{' came in this chunk, the buffer is discarded. A frame can therefore span several
-        /// reads only after its '{' has arrived.
+        /// reads only after its '{' has arrived; rbuf1 keeps only the bytes after the last
+        /// reported frame.
         /// </summary>
         public static void Rec(byte[] buf, int len)
         {
@@ -111,9 +112,9 @@ namespace TorneVo
         }
 
         /// <summary>
-        /// Scans the whole buffer each time; each '{' restarts the text. The text collected before
-        /// the first '}' that follows is emitted. rcnt1 is never reset here, so later calls scan
-        /// the same bytes again from the start.
+        /// Scans the buffer; each '{' restarts the text. The text collected before the first '}'
+        /// that follows is emitted, the frame's bytes are dropped from the buffer and the rest is
+        /// scanned again, so a frame is reported once.
         /// </summary>
         private static void recMes(byte[] buf, int len)
         {
@@ -160,8 +161,8 @@ namespace TorneVo
                 }
             }
 
-            // Empty bodies raise no event. After an event the flags are cleared, but the bytes
-            // stay in rbuf1.
+            // Empty bodies raise no event. After a frame the flags are cleared and only the bytes
+            // after it stay in rbuf1.
             if (startMes && endMes && (pStart != -1) && (pEnd != -1))
             {
                 string s;
@@ -177,10 +178,13 @@ namespace TorneVo
                         }
                     }
                 }
+                rcnt1 = len - (pEnd + 1);
+                Array.Copy(buf, pEnd + 1, buf, 0, rcnt1);
                 pStart = -1;
                 pEnd = -1;
                 startMes = false;
                 endMes = false;
+                recMes(buf, rcnt1);
             }
         }
     }
