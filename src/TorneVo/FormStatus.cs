@@ -115,11 +115,16 @@ namespace TorneVo
         // Mono's SerialPort never raises DataReceived, so the port is polled.
         private void TimerPortTick(object sender, EventArgs e)
         {
-            if (port == null || !port.IsOpen || port.BytesToRead <= 0)
+            if (port == null || !port.IsOpen)
             {
                 return;
             }
-            byte[] buf = new byte[port.BytesToRead];
+            int count = port.BytesToRead;
+            if (count <= 0)
+            {
+                return;
+            }
+            byte[] buf = new byte[count];
             int len = port.Read(buf, 0, buf.Length);
             PortReceived(buf, len);
         }
