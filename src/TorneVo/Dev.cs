@@ -266,6 +266,10 @@ namespace TorneVo
                         }
                     }
                 }
+                else
+                {
+                    res = -1;
+                }
             }
             return res;
         }

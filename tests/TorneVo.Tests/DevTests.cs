@@ -23,6 +23,7 @@ public class DevTests
     [Theory]
     [InlineData("vers=00001234,dv_12v=13.8", "Нет данных")]
     [InlineData("vers=2128v12.01,dv_gsm1=10", "GSM1=49%\r\nGPRS")]
+    [InlineData("vers=2128v12.01,dv_3v=4.1,dv_gsm1=x,dv_gsm2=10", "Напряжение батареи=4.1В\r\nGSM2=49%\r\n")]
     [InlineData("vers=2128v12.01,tcp=10011250", "GPRS отправка успешна,IP1\r\nEthernet не подключен\r\nWI-FI отправка успешна,IP1\r\nWI-FI=80%\r\n")]
     [InlineData("vers=2128v12.01,tcp=00600200", "Ethernet отправка успешна,IP2,IP3\r\nWI-FI подключен\r\n")]
     [InlineData("vers=2128v12.01,trbl=05", "Неисправность 220В\r\nНеисправность сирены\r\nGPRS")]
