@@ -53,14 +53,14 @@ static class Str
     public static string ByteToStrD(byte[] b, int len_src)
     {
         int outlen = 0;
-        byte[] str_bt = new byte[4096];
+        byte[] str_bt = new byte[len_src * 4];
         outlen += hex2d(ref str_bt, outlen, b, 0, len_src);
         return System.Text.Encoding.Default.GetString(str_bt, 0, outlen);
     }
     public static string ByteToStrHex(byte[] b, int len_src)
     {
         int outlen = 0;
-        byte[] str_bt = new byte[4096];
+        byte[] str_bt = new byte[len_src * 6];
         outlen += hex2hexd(ref str_bt, outlen, b, 0, len_src);
         return ByteToStr(str_bt, outlen);
     }
