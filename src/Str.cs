@@ -7,10 +7,8 @@ static class Str
     // len_src не обязательно равен количеству символов
     public static int StrToByte(ref byte[] b, string s)
     {
-        int len_src = 0;
-        len_src = System.Text.Encoding.UTF8.GetByteCount(s);
-        byte[] byteArray = new byte[len_src];
-        byteArray = System.Text.Encoding.UTF8.GetBytes(s);
+        int len_src = System.Text.Encoding.UTF8.GetByteCount(s);
+        byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(s);
         for (int i = 0; i < len_src; i++)
         {
             b[i] = byteArray[i];
@@ -21,10 +19,8 @@ static class Str
     // len_src не обязательно равен количеству символов
     public static int StrToByte(ref byte[] b, int StartIndex, string s)
     {
-        int len_src = 0;
-        len_src = System.Text.Encoding.UTF8.GetByteCount(s);
-        byte[] byteArray = new byte[len_src];
-        byteArray = System.Text.Encoding.UTF8.GetBytes(s);
+        int len_src = System.Text.Encoding.UTF8.GetByteCount(s);
+        byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(s);
         for (int i = 0; i < len_src; i++)
         {
             b[i + StartIndex] = byteArray[i];
@@ -150,13 +146,13 @@ static class Str
         int len_dst = 0;
         for (int i = StartIndex; i < StartIndex + len_src; i += 2)
         {
-            hb = (int)char2bcd(src[i]);
+            hb = char2bcd(src[i]);
             if (hb == 255)
             {
                 return 0;
             }
             hb <<= 4;
-            lb = (int)char2bcd(src[i + 1]);
+            lb = char2bcd(src[i + 1]);
             if (lb == 255)
             {
                 return 0;
@@ -226,7 +222,7 @@ static class Str
         }
         else
         {
-            dst[st + len_dst++] = (byte)b;
+            dst[st + len_dst++] = b;
         }
         return len_dst;
     }

@@ -22,7 +22,6 @@ namespace TorneVo
         private static int pStart;
         private static int pEnd;
 
-        private static int d;
         private static bool startMes;
         private static bool endMes;
 
@@ -150,7 +149,7 @@ namespace TorneVo
                         // A body longer than 2000 bytes abandons the frame.
                         if (rcnt2 < 2000)
                         {
-                            rbuf2[rcnt2] = (byte)v;
+                            rbuf2[rcnt2] = v;
                             rcnt2++;
                         }
                         else
