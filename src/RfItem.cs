@@ -73,7 +73,7 @@ class RfState
             s = s.Substring(0, NUMBER_ZONE);
         }
         int len = Str.StrToByte(ref srcbt, s);
-        int ret = Str.Str2Hex(ref str_bt, srcbt, 0, len);
+        Str.Str2Hex(ref str_bt, srcbt, 0, len);
         for (int i = 0; i < 32; i++)
         {
             rfLevel[i+k*32] = str_bt[i];

@@ -209,7 +209,6 @@ namespace TorneVo
     string k = pair1.Key;
     if (k==key)
     {
-     string v=pair1.Value;
      dict[k]=val;
     }
    }

@@ -51,7 +51,7 @@ namespace TorneVo
         public static byte[] stm_buf = new byte[4096];
         public static byte stm_erase;
         public static byte stm_pid;
-        public static int @set { get; set; }
+        public static int set { get; set; }
         public static int f8500full { get; set; }
         public static int stm_rec;
         public static bool send_ack { get; set; }
@@ -76,7 +76,7 @@ namespace TorneVo
             programming_on = 0;
             logger_on = 0;
             UsbPortOpened = 0;
-            @set = 0;
+            set = 0;
             f8500full = 0;
             send_ack = false;
             UsbSilicon = 0;
@@ -116,11 +116,10 @@ namespace TorneVo
         {
             int ret = 1;
             int rbuf_num = 0;
-            byte b;
 
             if (n == 5)
             {
-                b = rbuf[rbuf_num++];
+                rbuf_num++;
                 if (rbuf[rbuf_num++] != 'O') ret = 0;
                 if (rbuf[rbuf_num++] != 'K') ret = 0;
                 if (rbuf[rbuf_num++] != 13) ret = 0;
@@ -145,11 +144,10 @@ namespace TorneVo
         {
             int ret = 1;
             int rbuf_num = 0;
-            byte b;
 
             if (n == 5)
             {
-                b = rbuf[rbuf_num++];
+                rbuf_num++;
                 if (rbuf[rbuf_num++] != 'O') ret = 0;
                 if (rbuf[rbuf_num++] != 'K') ret = 0;
                 if (rbuf[rbuf_num++] != 13) ret = 0;
