@@ -48,34 +48,32 @@ namespace TorneVo
    /// </summary>
    public static int GetIndStatusPart(int status)
    {
-    int mode = 0;
-    mode = status;
-    int mm = mode & (~(STATUS_NOT_READY | STATUS_ALARM));
+    int armBits = status & (~(STATUS_NOT_READY | STATUS_ALARM));
     int ss_p;
     // Checked first, so a raw 0 gives index 0 ("-") and never "Готов".
-    if (mode == STATUS_ABSENT)
+    if (status == STATUS_ABSENT)
     {
      ss_p = 0;
     }
-    else if ((mode & STATUS_ALARM) != 0)
+    else if ((status & STATUS_ALARM) != 0)
     {
      // Alarm takes priority over every arming state.
-     if (mm == STATUS_NOT_ARMED)
+     if (armBits == STATUS_NOT_ARMED)
       ss_p = S_P_ALARM;
      else
       ss_p = S_P_ALARM_ARMED;
     }
-    else if (mm == STATUS_ARMED)
+    else if (armBits == STATUS_ARMED)
      ss_p = S_P_ARMED;
-    else if (mm == (STATUS_ARMED|STATUS_BYPASS))
+    else if (armBits == (STATUS_ARMED|STATUS_BYPASS))
      ss_p = S_P_BYPASS;
-    else if (mm == (STATUS_ARMED|STATUS_BYPASS|STATUS_FORCE))
+    else if (armBits == (STATUS_ARMED|STATUS_BYPASS|STATUS_FORCE))
      ss_p = S_P_FORCE;
-    else if ((mm & STATUS_TIME_OUT) != 0)
+    else if ((armBits & STATUS_TIME_OUT) != 0)
      ss_p = S_P_TIME_OUT;
-    else if ((mm & STATUS_TIME_IN) != 0)
+    else if ((armBits & STATUS_TIME_IN) != 0)
      ss_p = S_P_TIME_IN;
-    else if ((mode & STATUS_NOT_READY) != 0)
+    else if ((status & STATUS_NOT_READY) != 0)
      ss_p = S_P_NOT_READY;
     else
      ss_p = S_P_READY;
