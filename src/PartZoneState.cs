@@ -136,7 +136,7 @@ class PartZoneState
         int res = 1;
         // Only 16 bytes fit, so len_src above 32 characters would overflow inside Str2Hex before
         // the NUMBER_PART check is reached.
-        byte[] str_bt = new byte[16];
+        byte[] str_bt = new byte[NUMBER_PART];
         int ret = Str.Str2Hex(ref str_bt, b, 0, len_src);
         for (int i = 0; i < ret; i++)
         {
