@@ -259,7 +259,7 @@ namespace TorneVo
                     if(res > 0)
                     {
                         res = res + 1;
-                        res = res * 100 / NUMBER_TEMPER + 15;
+                        res = res * 100 / 32 + 15;
                         if (res > 100)
                         {
                             res = 100;
@@ -410,18 +410,18 @@ namespace TorneVo
         {
             int i;
             string sres;
-            int tcp1 = tcp[1];
+            int tcp2 = tcp[1];
 
 
             StringBuilder resSb;
             resSb = new StringBuilder();
 
-            if (tcp1 == 0) return ("");
+            if (tcp2 == 0) return ("");
 
             // When nothing has been sent successfully (high nibble is 0), bit 1 of the low nibble
             // tells whether the link is up.
-            int j = tcp1 & 15;
-            int k = tcp1 >> 4;
+            int j = tcp2 & 15;
+            int k = tcp2 >> 4;
             if (k != 0)
             {
                 resSb.Append("Ethernet отправка успешна");
@@ -460,15 +460,15 @@ namespace TorneVo
         {
             int i;
             string sres;
-            int tcp1 = tcp[2];
+            int tcp3 = tcp[2];
 
             StringBuilder resSb;
             resSb = new StringBuilder();
 
-            if (tcp1 == 0) return ("");
+            if (tcp3 == 0) return ("");
 
-            int j = tcp1 & 15;
-            int k = tcp1 >> 4;
+            int j = tcp3 & 15;
+            int k = tcp3 >> 4;
             if (k != 0)
             {
                 resSb.Append("WI-FI отправка успешна");
@@ -506,16 +506,15 @@ namespace TorneVo
 
         private string getStrTcp4()
         {
-            int i;
             string sres;
-            int tcp1 = tcp[3];
+            int tcp4 = tcp[3];
 
             StringBuilder resSb;
             resSb = new StringBuilder();
 
-            if (tcp1 == 0) return ("");
+            if (tcp4 == 0) return ("");
 
-            int j = tcp1;
+            int j = tcp4;
             
             if (j != 0)
             {
@@ -687,15 +686,11 @@ namespace TorneVo
             }
 
 
-            string tr;
-            tr = getStrTrbl();
-            resSb.Append(tr);
+            resSb.Append(getStrTrbl());
 
 
 
-            string temper;
-            temper = getInfoTemper();
-            resSb.Append(temper);
+            resSb.Append(getInfoTemper());
               
 
             resSb.Append("GPRS отпр.=");
